@@ -1,0 +1,19 @@
+using Alvario.Infrastructure.Interfaces;
+using Microsoft.Practices.Unity;
+
+namespace Alvario.Modules.Language
+{
+    public class LanguageModule : IModule
+    {
+        #region IModule Members
+
+        public void Register(IUnityContainer container)
+        {
+            // The singleton lifetime makes every resolve of ILanguageOperation from this container
+            // return the same LanguageController.
+            IUnityContainer typeFrom = container.RegisterType<ILanguageOperation, LanguageController>(new ContainerControlledLifetimeManager(), new InjectionMember[0]);
+        }
+
+        #endregion
+    }
+}
