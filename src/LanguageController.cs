@@ -1,6 +1,6 @@
 using Alvario.Infrastructure.Interfaces;
 using DevMateKit;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 
 namespace Alvario.Modules.Language

@@ -1,5 +1,7 @@
 using Alvario.Infrastructure.Interfaces;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
+using Unity.Lifetime;
 
 namespace Alvario.Modules.Language
 {
