@@ -38,6 +38,11 @@ namespace Alvario.Modules.Language.Tests
 
             Assert.Equal("English", file.Name);
             Assert.Equal(new[] { "Scan", "Clean" }, file.Texts);
+
+            // An item named like a property sets it from the item's own text.
+            file = (LanguageFile)new CleanMyPCXmlSerializer(typeof(LanguageFile))
+                .Deserialize(new MemoryStream(Encoding.UTF8.GetBytes("<Language><Strings><Name>Scan</Name></Strings></Language>")));
+            Assert.Equal("Scan", file.Name);
         }
 
         [Fact]

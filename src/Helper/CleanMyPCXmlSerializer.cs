@@ -146,7 +146,7 @@ namespace Alvario.Modules.Language.Helper
 				{
 					if (currState.CmpPropInfo != null)
 					{
-						currState.CmpPropInfo.SetValue(deserializedObj, state.ElementValue);
+						currState.CmpPropInfo.SetValue(deserializedObj, currState.ElementValue);
 					}
 
 					if (isInArray)
