@@ -1,6 +1,5 @@
 using Alvario.Infrastructure.Interfaces;
 using Unity;
-using Unity.Injection;
 using Unity.Lifetime;
 
 namespace Alvario.Modules.Language
@@ -13,7 +12,7 @@ namespace Alvario.Modules.Language
         {
             // The singleton lifetime makes every resolve of ILanguageOperation from this container
             // return the same LanguageController.
-            IUnityContainer typeFrom = container.RegisterType<ILanguageOperation, LanguageController>(new ContainerControlledLifetimeManager(), new InjectionMember[0]);
+            container.RegisterType<ILanguageOperation, LanguageController>(new ContainerControlledLifetimeManager());
         }
 
         #endregion
