@@ -201,8 +201,6 @@ namespace Alvario.Modules.Language.Helper
 					currState.ElementValue += xmlReader.Value;
 				}
 			}
-
-			return;
 		}
 	}
 
@@ -262,7 +260,7 @@ namespace Alvario.Modules.Language.Helper
 				return;
 			}
 
-			object res = ArrayAddMethod.Invoke(arrObj, new object[] { value });
+			ArrayAddMethod.Invoke(arrObj, new object[] { value });
 		}
 	}
 }
